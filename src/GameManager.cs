@@ -174,10 +174,11 @@ public class GameManager : MonoBehaviour
 	/// <summary>
 	/// This steps to the next selectable pet that is idle or moving (switch target 0). After the
 	/// last pet it falls back to the player (target 1). If the player is unavailable it starts over
-	/// from -1. With no eligible pet and no available player this recursion never ends.
+	/// from -1 once at most, so with no eligible pet and no available player nothing is selected.
 	/// </summary>
 	public void SwitchTarget()
 	{
+		bool fromFirstPet = -1 == selectedPet;
 		if (selectedPet != -1)
 		{
 			petControllerList[selectedPet].SetSelected(false);
@@ -205,7 +206,7 @@ public class GameManager : MonoBehaviour
 			switchButton.PlaySwitchSound();
 			player.SetSelected(true);
 		}
-		else
+		else if (!fromFirstPet)
 		{
 			SwitchTarget();
 		}
@@ -360,6 +361,7 @@ public class GameManager : MonoBehaviour
 
 	void Update()
 	{
+		SetResolution();
 		// Input is ignored while a scene loads or an exit is pending, so a tap cannot queue
 		// actions against objects about to be destroyed.
 		if (Application.isLoadingLevel || isLeavingLevel)

@@ -12,6 +12,7 @@ public class HintManager : MonoBehaviour {
 	public void StartTimer()
 	{
 		isHintShowed = false;
+		readyToShow = false;
 		Invoke("ModifyFlag", 5);
 	}
 	void ModifyFlag()
