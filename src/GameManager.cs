@@ -392,7 +392,7 @@ public class GameManager : MonoBehaviour
 		// never sees a tap that a higher one consumed.
 		if (Input.GetMouseButtonUp(0))
 		{
-			Vector2 pos = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			Vector2 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			
 			// m_hit from UI
 			RaycastHit2D m_hit = Physics2D.Raycast(pos, Vector2.zero, Mathf.Infinity, 1 << LAYER_UI);
@@ -618,7 +618,7 @@ public class GameManager : MonoBehaviour
 	void OnLevelWasLoaded(int index)
 	{
 		ClearData();
-		Camera.main.GetComponent<Camera>().backgroundColor = Color.black;
+		Camera.main.backgroundColor = Color.black;
 		Camera.main.GetComponent<CameraController>().ResetPosition();
 	}
 	
