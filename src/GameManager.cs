@@ -678,7 +678,7 @@ public class GameManager : MonoBehaviour
 		if (!isForce && !click.responseImmediately
 		    && click.needPlayerBeClose
 		    && !isPlayerClose
-		    && player.StartMoving(objectX + click.targetPosOffset * doubleDirection, click.breakLimitation)) {
+		    && player.StartMoving(toX, click.breakLimitation)) {
 			walkTarget = target;
 			if (click.lockOnFirstClick && !click.IsClicked)
 			{
